@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// 显示简单的提示。
+/// </summary>
+public class Alert : MonoBehaviour {
+
+	public static readonly int YES=1,NO=2;
+
+	[SerializeField]
+	private GameObject alertPanel;
+
+	private static Alert currentInstance;
+	private AlertCallBack alertCallBack;
+
+	/// <summary>
+	/// Every static overload goes through currentInstance, which is set only once an Alert's Start
+	/// has run.
+	/// </summary>
+	public static void alert(string info){
+		currentInstance._alert(info,null);
+	}
+
+	public static void alert(string info, string title){
+		
+		currentInstance._alert (info,null);
+	}
+
+	public static void alert(string info, AlertCallBack acb){
+		currentInstance._alert(info,acb);
+	}
+
+	internal void _alert(string info, AlertCallBack acb){
+		alertPanel.SetActive (true);
+		alertCallBack = acb;
+
+		UnityEngine.UI.Text tempPanel = alertPanel.transform.FindChild("info").gameObject.GetComponent<UnityEngine.UI.Text> ();
+
+		tempPanel.text = info;
+	}
+
+	/// <summary>
+	/// The callback runs before close(), so an alert opened from inside the callback is closed
+	/// straight away.
+	/// </summary>
+	public void onYes(){
+		if (alertCallBack != null)
+			alertCallBack (YES);
+
+		close ();
+	}
+	public void onNo(){
+		if (alertCallBack != null)
+			alertCallBack (NO);
+		
+		close ();
+	}
+
+	public void close(){
+		alertCallBack = null;
+
+		alertPanel.SetActive (false);
+	}
+
+	void Start(){
+		currentInstance = this;
+		DontDestroyOnLoad (this.gameObject);
+	}
+	void OnDestroy(){
+		if (currentInstance == this) {
+			currentInstance = null;
+		}
+	}
+
+}

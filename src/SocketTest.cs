@@ -1,0 +1,110 @@
+using UnityEngine;
+using System.Threading;
+using System.Net;
+using System.Net.Sockets;
+
+using UnityEngine.UI;
+
+using com.priravo.net;
+
+public class SocketTest : MonoBehaviour
+{
+	[SerializeField]
+	private InputField ipIF;
+	[SerializeField]
+	private InputField portIF;
+	[SerializeField]
+	private InputField roomID;
+
+	private Thread t;
+	private bool loopSend=false;
+	private int index=0;
+
+	/// <summary>
+	/// Writes an int and a short, reads them back and logs the array length and values as a buffer
+	/// check.
+	/// </summary>
+	void Start ()
+	{
+		ByteBufferV0 kada = ByteBufferV0.Allocate (256);
+		kada.WriteInt (23);
+		kada.WriteShort (87);
+		byte[] k = kada.ToArray ();
+		Debug.Log (k.Length + " " + kada.ReadInt () + " " + kada.ReadShort ());
+
+	}
+
+	/// <summary>
+	/// Closes the shared game socket when this screen goes away.
+	/// </summary>
+	void OnDestroy ()
+	{
+		GameSocket.instance.close ();
+	}
+
+	void Update ()
+	{
+		if (loopSend) {
+			sendPCode (true);
+		} else {
+		}
+	}
+
+	public void close ()
+	{
+		loopSend = false;
+		GameSocket.instance.close ();
+	}
+
+	/// <summary>
+	/// The raw connect runs on its own thread so a slow connect does not block frames.
+	/// </summary>
+	public void test ()
+	{
+		t = new Thread (testSocket);
+		t.Start ();
+	}
+
+	void testSocket ()
+	{
+		Debug.Log ("...");
+		var ss = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+		ss.Connect (IPAddress.Parse (ipIF.text), int.Parse (portIF.text));
+	}
+
+	public void testKSocketClient ()
+	{		
+		GameSocket.instance.connect (ipIF.text, int.Parse (portIF.text));
+	}
+
+	/// <summary>
+	/// Sets the loop flag and bumps the counter; while the flag is on, Update calls this every
+	/// frame.
+	/// </summary>
+	public void sendPCode (bool loop)
+	{
+		loopSend = loop;
+		index++;
+	}
+
+	public void onConnect (KSocketClient ks)
+	{
+		Debug.Log ("test onConnect");
+	}
+
+	public void onDisconnect (KSocketClient ks)
+	{
+	}
+
+	public void onClose (KSocketClient ks)
+	{
+		Debug.Log ("test onClose!");
+	}
+
+	public void intoRoom(){
+		intoRoom (int.Parse(roomID.text));
+	}
+	public void intoRoom(int roomID){
+		GameSocket.instance.send (new com.priravo.room.message.MsgRoomInto (roomID));
+	}
+}
