@@ -40,20 +40,21 @@ public class Alert : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The callback runs before close(), so an alert opened from inside the callback is closed
-	/// straight away.
+	/// Closes first, then calls back, so an alert opened from inside the callback stays open.
 	/// </summary>
 	public void onYes(){
-		if (alertCallBack != null)
-			alertCallBack (YES);
-
+		AlertCallBack acb = alertCallBack;
 		close ();
+
+		if (acb != null)
+			acb (YES);
 	}
 	public void onNo(){
-		if (alertCallBack != null)
-			alertCallBack (NO);
-		
+		AlertCallBack acb = alertCallBack;
 		close ();
+
+		if (acb != null)
+			acb (NO);
 	}
 
 	public void close(){

@@ -30,7 +30,7 @@ public class AlertInput : MonoBehaviour {
 	}
 
 	public static void alert(string info, string title){
-		currentInstance._alert (info,(AlertInputCallBack)null);
+		currentInstance._alert (info,(AlertInputCallBack)null,title,string.Empty);
 	}
 
 	public static void alert(string info, AlertInputCallBack acb){
@@ -69,20 +69,22 @@ public class AlertInput : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The current input text is passed along with the choice. A prompt opened from inside the
-	/// callback is closed by the close() that follows.
+	/// The current input text is passed along with the choice. The prompt closes before the
+	/// callback, so a prompt opened from inside the callback stays open.
 	/// </summary>
 	public void onYes(){
-		if (alertCallBack != null)
-			alertCallBack (YES,inputText.text);
-
+		AlertInputCallBack acb = alertCallBack;
 		close ();
+
+		if (acb != null)
+			acb (YES,inputText.text);
 	}
 	public void onNo(){
-		if (alertCallBack != null)
-			alertCallBack (NO,inputText.text);
-
+		AlertInputCallBack acb = alertCallBack;
 		close ();
+
+		if (acb != null)
+			acb (NO,inputText.text);
 	}
 
 	public void close(){

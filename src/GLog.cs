@@ -64,11 +64,6 @@ public class GLog
 
 	public static void log (System.Object info)
 	{
-		// This overload returns early when printing is off, so object arguments are then never
-		// sent remotely either.
-		if (!enablePrint)
-			return;
-
 		if (info == null) {
 			log ("null");
 			return;

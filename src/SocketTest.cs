@@ -32,6 +32,9 @@ public class SocketTest : MonoBehaviour
 		byte[] k = kada.ToArray ();
 		Debug.Log (k.Length + " " + kada.ReadInt () + " " + kada.ReadShort ());
 
+		GameSocket.instance.onConnect += onConnect;
+		GameSocket.instance.onDisconnect += onDisconnect;
+		GameSocket.instance.onClose += onClose;
 	}
 
 	/// <summary>
@@ -40,6 +43,9 @@ public class SocketTest : MonoBehaviour
 	void OnDestroy ()
 	{
 		GameSocket.instance.close ();
+		GameSocket.instance.onConnect -= onConnect;
+		GameSocket.instance.onDisconnect -= onDisconnect;
+		GameSocket.instance.onClose -= onClose;
 	}
 
 	void Update ()

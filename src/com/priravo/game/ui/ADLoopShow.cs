@@ -53,16 +53,17 @@ namespace com.priravo.game.ui{
 		}
 
 		IEnumerator loadConfig(){
-			// Response lines replace the inspector list and start another cycle alongside any
-			// cycle already running.
+			// Response lines replace the inspector list; a cycle already running shows them from
+			// its next round, so only a list that was empty starts one.
 			WWW myWWW = new WWW (GameConfig.WEB_ROOT+url);
 			yield return myWWW;
 
+			bool cycling = infos.Length > 0;
 			string text = myWWW.text;
 			string[] arr = text.Split ('\n');
 			infos = arr;
 
-			if (infos.Length > 0) {
+			if (!cycling && infos.Length > 0) {
 				StartCoroutine (checkShow ());
 			}
 		}

@@ -6,6 +6,7 @@ using com.priravo.game.user;
 using com.priravo.gate;
 using com.priravo.gate.message;
 using com.priravo.net;
+using com.priravo.utils;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

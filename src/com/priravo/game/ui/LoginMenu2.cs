@@ -10,7 +10,6 @@ using com.priravo.game;
 using com.priravo.game.common;
 using System.Collections;
 using DG.Tweening;
-using com.priravo.game.main;
 namespace com.priravo.game.ui
 {
     public class LoginMenu2 : MonoBehaviour

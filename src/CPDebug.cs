@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CPDebug
+{
+	public static void LogWarning (object message)
+	{
+		Debug.LogWarning (message);
+	}
+}
