@@ -71,7 +71,7 @@ namespace Example
                     GameObject login = obj("Login", menu);
                     add<LoginToken>(login, "username", input("username", login), "password", input("password", login),
                         "rememberPwd", add<Toggle>(obj("remember", login), "isOn", true));
-                    add<WeiXinLoginToken>(login);
+                    add<WeiXinLoginToken>(obj("weixin", login));
                     GameObject menuPanel = obj("Menu", menu);
                     text("title", menuPanel, "捕鱼: 快速开始 / 登录 / 注册");
                     GameObject reg = obj("Reg", menu);

@@ -83,6 +83,12 @@ namespace Tests
             }
         }
 
+        /// <summary>Frames that take no game time, until the condition holds.</summary>
+        protected static void until0(Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(() => { EngineHost.Frame(0f); return condition(); }, 15000), "timed out");
+        }
+
         /// <summary>Game time at once, in frames of 0.1 s.</summary>
         protected static void run(float seconds)
         {

@@ -146,14 +146,13 @@ namespace Tests
         [Fact]
         public void ADLoopShowReplacesItsLinesFromTheWebAndRepeatsThemOnce()
         {
-            int fetched = printed("web: /notice.txt");
             float t0 = EngineHost.time;
             start("home");
             var scroll = Player.find("ServerInfoChannel/Scroll").GetComponent<HScrollShow>();
             var queued = (Queue<string>)typeof(HScrollShow).GetField("texts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scroll);
             Assert.Equal("欢迎光临！", text("ServerInfoChannel/Scroll/text"));
-            until(() => printed("web: /notice.txt") > fetched);
-            EngineHost.Frame(0.02f);
+            var infos = typeof(com.priravo.game.ui.ADLoopShow).GetField("infos", BindingFlags.Instance | BindingFlags.NonPublic);
+            until0(() => ((string[])infos.GetValue(Player.find("ADLoopShow").GetComponent<com.priravo.game.ui.ADLoopShow>())).Length == 2);
             Assert.Empty(queued);
             run(t0 + 5.05f - EngineHost.time);
             Assert.Equal(new[] { "欢迎来到捕鱼！", "充值请联系客服。" }, queued);

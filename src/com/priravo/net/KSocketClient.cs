@@ -55,9 +55,11 @@ namespace com.priravo.net
         public void connect(string ip, int port)
         {
             UnityEngine.Object.DontDestroyOnLoad(LoomRun.Instance);
+            //替换已有的连接, 不报CLOSE
             if (client != null)
             {
-                close();
+                client.Close();
+                connected = false;
             }
             manualClose = false;
             TcpClient c = new TcpClient();
@@ -95,7 +97,7 @@ namespace com.priravo.net
             try
             {
                 BinaryReader reader = new BinaryReader(c.GetStream());
-                while (true)
+                while (c == client)
                 {
                     byte[] head = reader.ReadBytes(4);
                     if (head.Length < 4) break;
