@@ -56,14 +56,15 @@ namespace com.priravo.net
         {
             UnityEngine.Object.DontDestroyOnLoad(LoomRun.Instance);
             //替换已有的连接, 不报CLOSE
-            if (client != null)
-            {
-                client.Close();
-                connected = false;
-            }
-            manualClose = false;
+            TcpClient old = client;
             TcpClient c = new TcpClient();
             client = c;
+            connected = false;
+            manualClose = false;
+            if (old != null)
+            {
+                old.Close();
+            }
             stat(GameStat.CONNECTING);
             new Thread(() => run(c, ip, port)) { IsBackground = true }.Start();
         }
