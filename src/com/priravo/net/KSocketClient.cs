@@ -33,7 +33,7 @@ namespace com.priravo.net
         public int connectTimeOut = 5000;
 
         private readonly List<ChannelHandleContext> handlers = new List<ChannelHandleContext>();
-        private TcpClient client;
+        private volatile TcpClient client;
         private volatile bool connected;
         private volatile bool manualClose;
 
@@ -123,13 +123,11 @@ namespace com.priravo.net
 
         private void dispatch(byte[] frame)
         {
-            short code = (short)((frame[0] << 8) | frame[1]);
             foreach (ChannelHandleContext handler in handlers.ToArray())
             {
                 ByteBufferV0 buf = ByteBufferV0.Allocate(frame.Length);
                 buf.WriteBytes(frame);
-                buf.ReadShort();
-                handler.decode(this, buf, code);
+                handler.decode(this, buf, buf.ReadShort());
             }
         }
 
