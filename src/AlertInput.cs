@@ -69,22 +69,22 @@ public class AlertInput : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The current input text is passed along with the choice. The prompt closes before the
-	/// callback, so a prompt opened from inside the callback stays open.
+	/// The current input text (empty without an input field) is passed along with the choice.
+	/// The prompt closes before the callback, so a prompt opened from inside the callback stays open.
 	/// </summary>
 	public void onYes(){
 		AlertInputCallBack acb = alertCallBack;
 		close ();
 
 		if (acb != null)
-			acb (YES,inputText.text);
+			acb (YES,inputText != null ? inputText.text : string.Empty);
 	}
 	public void onNo(){
 		AlertInputCallBack acb = alertCallBack;
 		close ();
 
 		if (acb != null)
-			acb (NO,inputText.text);
+			acb (NO,inputText != null ? inputText.text : string.Empty);
 	}
 
 	public void close(){

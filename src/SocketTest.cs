@@ -74,8 +74,9 @@ public class SocketTest : MonoBehaviour
 	void testSocket ()
 	{
 		Debug.Log ("...");
-		var ss = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-		ss.Connect (IPAddress.Parse (ipIF.text), int.Parse (portIF.text));
+		using (var ss = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp)) {
+			ss.Connect (IPAddress.Parse (ipIF.text), int.Parse (portIF.text));
+		}
 	}
 
 	public void testKSocketClient ()

@@ -77,6 +77,24 @@ namespace Tests
             login("demo", "123456");
             Assert.Equal("e10adc3949ba59abbe56e057f20f883e", LocalGameData.instance.password);
             Assert.Equal("演示玩家", GameDataCenter.userDataCenter.getData(GameDataCenter.getUserID()).nickname);
+
+            // Without remembering, a second try with the field unchanged sends the same hash.
+            Player.click("BackBtn", "logout");
+            until(() => showing("LoginMenu/Menu"));
+            Player.click("LoginMenu", "toLogin");
+            EngineHost.Frame(0.02f);
+            Player.type("Login/remember", "false");
+            Player.click("Login", "setRemember");
+            Player.click("Alert", "onYes");
+            Player.click("Login", "clearInput");
+            Player.type("Login/username", "nobody");
+            Player.type("Login/password", "123456");
+            Player.click("Login", "login");
+            until(() => alert == "用户不存在！");
+            Player.type("Login/username", "demo");
+            Player.click("Login", "login");
+            until(() => atHome() || alert == "密码错误！");
+            Assert.True(atHome());
         }
 
         [Fact]

@@ -51,7 +51,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) { return EngineHost.keysHeld.Contains(key); }
+        /// <summary>True in the frame the key went down.</summary>
+        public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
     }
 
     public static class Time
@@ -144,6 +145,7 @@ namespace UnityEngine
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
         public static readonly List<string> output = new List<string>();
         /// <summary>Builds the named scene's objects; false when there is no such scene.</summary>
         public static Func<string, bool> buildScene;
@@ -190,6 +192,10 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             frameCount++;
+            keysDown.Clear();
+            keysDown.UnionWith(keysHeld.Except(keysBefore));
+            keysBefore.Clear();
+            keysBefore.UnionWith(keysHeld);
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
             MonoBehaviour[] scripts = liveObjects().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();

@@ -169,7 +169,7 @@ namespace com.priravo.game.ui
 
         void Update()
         {
-            if (enableHomeBack && Input.GetKey((KeyCode.Escape)))
+            if (enableHomeBack && Input.GetKeyDown((KeyCode.Escape)))
             {
                 Alert.alert("确定要退出吗？", onAlert);
             }
@@ -234,7 +234,7 @@ namespace com.priravo.game.ui
         private void timeOutTryReconnect()
         {
 
-            if (timeOutReconnectTryNum > retryTotalOnTimeOutConnect)
+            if (timeOutReconnectTryNum >= retryTotalOnTimeOutConnect)
             {
                 timeOutReconnectTryNum = 0;
                 Alert.alert(GlobalLgConfig.ALERT_SOCKET_TIME_OUT, onTimeOutAlert);

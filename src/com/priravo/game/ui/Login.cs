@@ -51,7 +51,11 @@ namespace com.priravo.game.ui
         {
 
             ip = ipIF.text;
-            port = int.Parse(portIF.text);
+            if (!int.TryParse(portIF.text, out port))
+            {
+                Alert.alert("请输入正确的端口！");
+                return;
+            }
             _login();
 
         }

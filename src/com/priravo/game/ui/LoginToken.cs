@@ -70,7 +70,11 @@ namespace com.priravo.game.ui
             {
                 //密码加密
                 pwd = MD5Utils.PHP_MD5(pwd);
-                password.text = pwd;
+                //只有保存下来的密码才显示为加密后的
+                if (LocalGameData.instance.remenberPassword)
+                {
+                    password.text = pwd;
+                }
             }
 
 
