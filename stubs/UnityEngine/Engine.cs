@@ -52,7 +52,7 @@ namespace UnityEngine
     public static class Input
     {
         /// <summary>True in the frame the key went down.</summary>
-        public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return EngineHost.keysHeld.Contains(key) && !EngineHost.keysBefore.Contains(key); }
     }
 
     public static class Time
@@ -145,7 +145,8 @@ namespace UnityEngine
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
+        /// <summary>The keys held at the end of the last frame.</summary>
+        internal static readonly HashSet<KeyCode> keysBefore = new HashSet<KeyCode>();
         public static readonly List<string> output = new List<string>();
         /// <summary>Builds the named scene's objects; false when there is no such scene.</summary>
         public static Func<string, bool> buildScene;
@@ -192,10 +193,6 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             frameCount++;
-            keysDown.Clear();
-            keysDown.UnionWith(keysHeld.Except(keysBefore));
-            keysBefore.Clear();
-            keysBefore.UnionWith(keysHeld);
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
             MonoBehaviour[] scripts = liveObjects().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
@@ -219,6 +216,8 @@ namespace UnityEngine
                 }
                 s.coroutines.RemoveAll(c => c.done);
             }
+            keysBefore.Clear();
+            keysBefore.UnionWith(keysHeld);
         }
 
         /// <summary>Destroys every object, kept ones too, and forgets keys, output and prefs.</summary>
@@ -226,6 +225,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in liveObjects()) if (go && go.transform.parent == null) Object.Destroy(go);
             keysHeld.Clear();
+            keysBefore.Clear();
             lock (output) output.Clear();
             Time.timeScale = 1f;
             PlayerPrefs.DeleteAll();
