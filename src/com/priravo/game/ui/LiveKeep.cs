@@ -69,7 +69,7 @@ namespace com.priravo.game.ui
 
         private void webHandler(int stat)
         {
-            if (stat == 9)
+            if (stat == WebStat.WEB_LOGIN_FAIL)
             {
                 GameControler.instance.toLoginMenu(GLoginMenuStat.LOGIN);
             }else   if (stat == WebStat.WEB_CONNECT_FAIL)

@@ -29,7 +29,7 @@ namespace com.priravo.game.ui
 
         private void socketHandler(ChannelHandleContext ctx, int stat)
         {
-            if (stat == 1)
+            if (stat == GameStat.CONNECTING)
             {
                 gameObject.SetActive(true);
 
