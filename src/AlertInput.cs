@@ -26,11 +26,11 @@ public class AlertInput : MonoBehaviour {
 	/// fall back to empty strings.
 	/// </summary>
 	public static void alert(string info){
-		currentInstance._alert(info,(AlertInputCallBack)null);
+		currentInstance._alert(info,null);
 	}
 
 	public static void alert(string info, string title){
-		currentInstance._alert (info,(AlertInputCallBack)null,title,string.Empty);
+		currentInstance._alert (info,null,title,string.Empty);
 	}
 
 	public static void alert(string info, AlertInputCallBack acb){

@@ -31,7 +31,7 @@ public class BackBtn : MonoBehaviour {
 		if(alertInfo != null){
 			Alert.alert(alertInfo,(int yn)=>{
 				if(yn == Alert.YES){
-					back ((string)null);
+					back (null);
 				}
 			});
 		}else{

@@ -29,7 +29,7 @@ public class GLog
 		// The remote send happens before the enablePrint check, so LOG reporting works even with
 		// printing off.
 		if((SendErrorRemoteAllows & LOG) == LOG && GameSocket.instance.isConnected){
-			GameSocket.instance.send(new MsgOneString ((short)44,info));
+			GameSocket.instance.send(new MsgOneString (44,info));
 		}
 
 		if (!enablePrint)
@@ -48,7 +48,7 @@ public class GLog
 		info = "[" + System.DateTime.Now + "]" + info;
 
 		if((SendErrorRemoteAllows & ERROR) == ERROR && GameSocket.instance.isConnected){
-			GameSocket.instance.send(new MsgOneString ((short)42,info));
+			GameSocket.instance.send(new MsgOneString (42,info));
 		}
 
 		Debug.Log ("GLog:\n" + info);

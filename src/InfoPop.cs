@@ -47,9 +47,8 @@ public class InfoPop : MonoBehaviour {
 		item.transform.localPosition = pos;
 		item.transform.localScale = Vector3.one;
 
-		InfoPopItem tempItem = item as InfoPopItem;
-		if(tempItem != null){
-			tempItem.show (info, showSecond);
+		if(item != null){
+			item.show (info, showSecond);
 		}else{
 			Destroy(item);
 		}

@@ -169,7 +169,7 @@ namespace com.priravo.game.ui
 
         void Update()
         {
-            if (enableHomeBack && Input.GetKeyDown((KeyCode.Escape)))
+            if (enableHomeBack && Input.GetKeyDown(KeyCode.Escape))
             {
                 Alert.alert("确定要退出吗？", onAlert);
             }
