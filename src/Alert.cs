@@ -34,9 +34,7 @@ public class Alert : MonoBehaviour {
 		alertPanel.SetActive (true);
 		alertCallBack = acb;
 
-		UnityEngine.UI.Text tempPanel = alertPanel.transform.FindChild("info").gameObject.GetComponent<UnityEngine.UI.Text> ();
-
-		tempPanel.text = info;
+		alertPanel.transform.FindChild("info").gameObject.GetComponent<UnityEngine.UI.Text> ().text = info;
 	}
 
 	/// <summary>

@@ -59,9 +59,7 @@ namespace com.priravo.game.ui{
 			yield return myWWW;
 
 			bool cycling = infos.Length > 0;
-			string text = myWWW.text;
-			string[] arr = text.Split ('\n');
-			infos = arr;
+			infos = myWWW.text.Split ('\n');
 
 			if (!cycling && infos.Length > 0) {
 				StartCoroutine (checkShow ());

@@ -44,7 +44,7 @@ namespace com.priravo.game.ui
                 if (netStat != null)
                 {
 
-                    DontDestroyOnLoad(netStat.gameObject);
+                    DontDestroyOnLoad(netStat);
                 }
             }
 
@@ -212,14 +212,7 @@ namespace com.priravo.game.ui
             }
             else
             {
-                bool rs= UserWebUtils.getInstance().tokenLoginSocket();
-
-                if (rs) return true;
-                else
-                {
-                    return false;
-                }
-                
+                return UserWebUtils.getInstance().tokenLoginSocket();
 
             }
             return false;
