@@ -29,8 +29,8 @@ public class ServiceLocatorRoot : MonoBehaviour
             pauseObjectsList_.Add(c);
         }
         //取消暂停自己
-        ServiceLocatorRoot[] sages = FindObjectsOfType(typeof(ServiceLocatorRoot)) as ServiceLocatorRoot[];
-        foreach (ServiceLocatorRoot service in sages)
+        ServiceLocatorRoot[] services = FindObjectsOfType(typeof(ServiceLocatorRoot)) as ServiceLocatorRoot[];
+        foreach (ServiceLocatorRoot service in services)
         {
             service.enabled = true;
             if (pauseObjectsList_.Contains(service))

@@ -26,11 +26,11 @@ public class SocketTest : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-		ByteBufferV0 kada = ByteBufferV0.Allocate (256);
-		kada.WriteInt (23);
-		kada.WriteShort (87);
-		byte[] k = kada.ToArray ();
-		Debug.Log (k.Length + " " + kada.ReadInt () + " " + kada.ReadShort ());
+		ByteBufferV0 buffer = ByteBufferV0.Allocate (256);
+		buffer.WriteInt (23);
+		buffer.WriteShort (87);
+		byte[] bytes = buffer.ToArray ();
+		Debug.Log (bytes.Length + " " + buffer.ReadInt () + " " + buffer.ReadShort ());
 
 		GameSocket.instance.onConnect += onConnect;
 		GameSocket.instance.onDisconnect += onDisconnect;
@@ -74,8 +74,8 @@ public class SocketTest : MonoBehaviour
 	void testSocket ()
 	{
 		Debug.Log ("...");
-		using (var ss = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp)) {
-			ss.Connect (IPAddress.Parse (ipIF.text), int.Parse (portIF.text));
+		using (var socket = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp)) {
+			socket.Connect (IPAddress.Parse (ipIF.text), int.Parse (portIF.text));
 		}
 	}
 

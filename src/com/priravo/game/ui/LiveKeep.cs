@@ -133,10 +133,10 @@ namespace com.priravo.game.ui
             GateEventCenter.instance.onLogin-=onLogin;
         }
 
-        private void onReconnectAlert(int k)
+        private void onReconnectAlert(int ynCode)
         {
 
-            if (k == Alert.YES)
+            if (ynCode == Alert.YES)
             {
                 if (!GameSocket.instance.isConnected)
                 {
@@ -159,7 +159,7 @@ namespace com.priravo.game.ui
         }
 
 
-        private void onTimeOutAlert(int k)
+        private void onTimeOutAlert(int ynCode)
         {
 
             GameControler.instance.toLoginMenu(GLoginMenuStat.MENU);
@@ -175,9 +175,9 @@ namespace com.priravo.game.ui
             }
         }
 
-        private void onAlert(int k)
+        private void onAlert(int ynCode)
         {
-            if (k == Alert.YES)
+            if (ynCode == Alert.YES)
             {
                 Application.Quit();
             }

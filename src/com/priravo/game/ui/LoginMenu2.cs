@@ -107,9 +107,9 @@ namespace com.priravo.game.ui
 
 
 
-        private void onVersionCheckAlert(int k)
+        private void onVersionCheckAlert(int ynCode)
         {
-            if (k == Alert.YES)
+            if (ynCode == Alert.YES)
             {
 
                 Application.OpenURL(GameConfig.VERSION_FILE);
